@@ -1,5 +1,6 @@
 using LFS_NET_WRAPPER;
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 
@@ -17,7 +18,7 @@ namespace LFS_NET_WRAPPER_Example
             input.BitsPerPixel = 8;
             input.PixelPermm = double.Parse(args[3], CultureInfo.InvariantCulture);
 
-            var minutiae = new NW_LFS_get_minutiae(input).minutiae;
+            List<NW_LFS_MINUTIA> minutiae = new NW_LFS_get_minutiae(input).minutiae;
             Console.WriteLine(minutiae.Count + " minutiae");
             foreach (NW_LFS_MINUTIA m in minutiae)
             {
