@@ -99,8 +99,7 @@ namespace LFS_NET_WRAPPER
         {
             if (inp == null)
             {
-                Exception e = new Exception("NW_LFS_get_minutiae constructor: parameter inp cannot be null");
-                throw e;
+                throw new Exception("NW_LFS_get_minutiae constructor: parameter inp cannot be null");
             }
             data = inp;
         }
@@ -114,16 +113,14 @@ namespace LFS_NET_WRAPPER
                 //If the input data is null or the content is null, calling the low level will crash
                 if (data == null || data.Frame == null)
                 {
-                    Exception e = new Exception("NW_LFS_get_minutiae GetMinutiae: input data is null, try setting it again");
-                    throw e;
+                    throw new Exception("NW_LFS_get_minutiae GetMinutiae: input data is null, try setting it again");
                 }
 
                 //write input frame data to unmanaged memory
                 IntPtr inbuff = Marshal.AllocHGlobal(data.Frame.Length);
                 if (inbuff == IntPtr.Zero)
                 {
-                    Exception e = new Exception("NW_LFS_get_minutiae GetMinutiae: not enough memory");
-                    throw e;
+                    throw new Exception("NW_LFS_get_minutiae GetMinutiae: not enough memory");
                 }
                 Marshal.Copy(data.Frame, 0, inbuff, data.Frame.Length);
 
@@ -144,8 +141,7 @@ namespace LFS_NET_WRAPPER
                     if (ominutiae != IntPtr.Zero)
                         Lfsdll_NetWrapper.free_minutiae(ominutiae);
 
-                    Exception e = new Exception("NW_LFS_get_minutiae GetMinutiae: low level function get_minutiae(...) failed");
-                    throw e;
+                    throw new Exception("NW_LFS_get_minutiae GetMinutiae: low level function get_minutiae(...) failed");
                 }
 
 
@@ -156,8 +152,7 @@ namespace LFS_NET_WRAPPER
                 if (l == null)
                 {
                     Lfsdll_NetWrapper.free_minutiae(ominutiae); //free unmanaged data that is no longer needed
-                    Exception e = new Exception("NW_LFS_get_minutiae GetMinutiae: not enough memory");
-                    throw e;
+                    throw new Exception("NW_LFS_get_minutiae GetMinutiae: not enough memory");
                 }
 
                 for (int i = 0; i < minus.num; i++)
@@ -169,8 +164,7 @@ namespace LFS_NET_WRAPPER
                     if(newone == null)
                     {
                         Lfsdll_NetWrapper.free_minutiae(ominutiae); //free unmanaged data that is no longer needed
-                        Exception e = new Exception("NW_LFS_get_minutiae GetMinutiae: not enough memory");
-                        throw e;
+                        throw new Exception("NW_LFS_get_minutiae GetMinutiae: not enough memory");
                     }
                     l.Add(newone);
                 }
@@ -187,8 +181,7 @@ namespace LFS_NET_WRAPPER
             {
                 if (value == null)
                 {
-                    Exception e = new Exception("NW_get_minutiae_Input property: parameter inp cannot be null");
-                    throw e;
+                    throw new Exception("NW_get_minutiae_Input property: parameter inp cannot be null");
                 }
                 data = value;
             }
